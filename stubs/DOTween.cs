@@ -1,0 +1,109 @@
+// Stand-in for the DOTween library (namespace DG.Tweening), not DOTween itself: the tweens that the game
+// starts move the real values over the engine stand-in's simulated time, and stop when their target
+// is destroyed. Only the members that the game's scripts call.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace DG.Tweening
+{
+    public enum Ease { OutQuad, InOutQuad, InOutQuart }
+
+    public class Tweener
+    {
+        internal Component target;
+        internal Action<float> apply;
+        internal long start;
+        internal float duration;
+        internal Ease ease = Ease.OutQuad;
+
+        public Tweener SetEase(Ease ease)
+        {
+            this.ease = ease;
+            return this;
+        }
+
+        internal float Eased(float t)
+        {
+            switch (ease)
+            {
+                case Ease.InOutQuad:
+                    return t < 0.5f ? 2 * t * t : 1 - (float)Math.Pow(2 - 2 * t, 2) / 2;
+                case Ease.InOutQuart:
+                    return t < 0.5f ? 8 * t * t * t * t : 1 - (float)Math.Pow(2 - 2 * t, 4) / 2;
+                default:
+                    return 1 - (1 - t) * (1 - t);
+            }
+        }
+    }
+
+    public static class DOTween
+    {
+        internal static readonly List<Tweener> tweens = new List<Tweener>();
+
+        internal static Tweener To(Component target, float duration, Action<float> apply)
+        {
+            Tweener tween = new Tweener { target = target, apply = apply, start = Host.Now, duration = duration };
+            tweens.Add(tween);
+            return tween;
+        }
+
+        /// <summary>Moves each tween to the time now; a finished one ends exactly on its end value.</summary>
+        internal static void Step(long now)
+        {
+            foreach (Tweener tween in tweens.ToList())
+            {
+                if (tween.target.destroyed)
+                {
+                    tweens.Remove(tween);
+                    continue;
+                }
+                float t = Math.Min(1, (now - tween.start) / (tween.duration * 1000));
+                tween.apply(tween.Eased(t));
+                if (t >= 1) tweens.Remove(tween);
+            }
+        }
+    }
+
+    public static class ShortcutExtensions
+    {
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
+        {
+            Vector3 from = target.position;
+            return DOTween.To(target, duration, k => target.position = from + (endValue - from) * k);
+        }
+
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
+        {
+            Vector3 from = target.localPosition;
+            return DOTween.To(target, duration, k => target.localPosition = from + (endValue - from) * k);
+        }
+
+        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
+        {
+            Vector3 from = target.localScale;
+            return DOTween.To(target, duration, k => target.localScale = from + (endValue - from) * k);
+        }
+
+        /// <summary>Turns to the Euler angles given, each part of the rotation moving straight.</summary>
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration)
+        {
+            Quaternion a = target.rotation, b = Quaternion.Euler(endValue.x, endValue.y, endValue.z);
+            return DOTween.To(target, duration, k => target.rotation = new Quaternion(
+                a.x + (b.x - a.x) * k, a.y + (b.y - a.y) * k, a.z + (b.z - a.z) * k, a.w + (b.w - a.w) * k));
+        }
+
+        public static Tweener DOFade(this Image target, float endValue, float duration)
+        {
+            float from = target.color.a;
+            return DOTween.To(target, duration, k =>
+            {
+                Color colour = target.color;
+                colour.a = from + (endValue - from) * k;
+                target.color = colour;
+            });
+        }
+    }
+}
