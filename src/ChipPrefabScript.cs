@@ -56,7 +56,7 @@ public class ChipPrefabScript : MonoBehaviour, IDragHandler, IEventSystemHandler
             }
         }
         // The first board whose area contains the chip takes it, and boards after it are not
-        // checked.
+        // checked. Its own board does not: dropped there, the chip goes back as below.
         foreach(GameObject board in gc.boards) {
             BoardNumberScript B = board.GetComponent<BoardNumberScript>();
             if(transform.position.x < board.transform.position.x + B.card.rect.width) {
@@ -80,7 +80,7 @@ public class ChipPrefabScript : MonoBehaviour, IDragHandler, IEventSystemHandler
                                 oldBoard.winner = false;
                                 inAsign = true;
                                 return;
-                            } else if(B.hasChip && B.currentChip.value + bc.baseValue <= bc.maxBet) {
+                            } else if(B.hasChip && B != oldBoard && B.currentChip.value + bc.baseValue <= bc.maxBet) {
                                 transform.position = B.card.position;
                                 transform.SetParent(board.transform);
                                 // Dragging a 10 onto a board chip of 20 gives a 30 chip.
@@ -91,6 +91,9 @@ public class ChipPrefabScript : MonoBehaviour, IDragHandler, IEventSystemHandler
                                 B.button.gameObject.SetActive(false);
                                 oldBoard.currentChip = null;
                                 oldBoard.chipsOnBoard.Clear();
+                                // chipsOnBoard keeps only the merged chip, which ClearAllChips
+                                // reads at index 0.
+                                B.chipsOnBoard.Clear();
                                 B.chipsOnBoard.Add(transform);
                                 // Must be set before currentChip is replaced below, or the old
                                 // chip can no longer be reached for destruction.

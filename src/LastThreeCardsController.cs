@@ -38,8 +38,8 @@ public class LastThreeCardsController : MonoBehaviour
     }
 
     /// <summary>
-    /// The hidden answer is the first three entries of cc.allCards in list order, so that list must
-    /// hold at least three cards.
+    /// The three cards shown are the first three entries of cc.allCards, so that list must hold at
+    /// least three cards. The player's guess is the order they are laid into cardSpaces.
     /// </summary>
     public void SetupLastThreeCards()
     {
@@ -159,9 +159,18 @@ public class LastThreeCardsController : MonoBehaviour
 
     public void CheckBet()
     {
-        // Pays only when the whole order matches; any other order loses the full stake, and a win
-        // pays the stake 1:1.
-        if (firstCard == firstDealtCard && secondCard == secondDealtCard && thirdCard == thirdDealtCard)
+        // Pays only when the cards are dealt in the order laid into the card spaces, each card known
+        // by its cardNo; any other order loses the full stake, and a win pays the stake 1:1.
+        CardData[] shownCards = { firstCard, secondCard, thirdCard };
+        CardData[] dealtCards = { firstDealtCard, secondDealtCard, thirdDealtCard };
+        bool laidOrder = true;
+        for (int i = 0; i < cardSpaces.Count; i++)
+        {
+            int cardNo = cardSpaces[i].GetComponentInChildren<CardDraggingScript>().cardNo;
+            if (shownCards[cardNo - 1] != dealtCards[i])
+                laidOrder = false;
+        }
+        if (laidOrder)
         {
             bc.yourMoney = bc.yourMoney + lTCBet;
             //You Win
