@@ -28,16 +28,9 @@ public static class Scenes
         Press(Make("Quit", menu.transform, 0, -100), mmc.QuitButton);
 
         mmc.optionsBackingPanel = Overlay("Options Backing", 0, false);
-        mmc.optionsPanel = Make("Options Panel", null, -2500);
-        mmc.musicButtonText = Label(Make("Label", Press(Make("Music", mmc.optionsPanel.transform, 0, 100), mmc.MusicButton).transform), "");
-        mmc.vibrationButtonText = Label(Make("Label", Press(Make("Vibrations", mmc.optionsPanel.transform, 0, 0), mmc.VibrationsButton).transform), "");
-        Press(Make("Back", mmc.optionsPanel.transform, 0, -100), mmc.OptionsBackButton);
-
+        mmc.optionsPanel = Options(mmc.MusicButton, mmc.VibrationsButton, mmc.OptionsBackButton, out mmc.musicButtonText, out mmc.vibrationButtonText);
         mmc.quitBackingPanel = Overlay("Quit Backing", 0, false);
-        mmc.quitPanel = Make("Quit Panel", null, -2500);
-        Label(Make("Question", mmc.quitPanel.transform, 0, 100), "Quit the game?");
-        Press(Make("Yes", mmc.quitPanel.transform, -100, 0), mmc.QuitYes);
-        Press(Make("No", mmc.quitPanel.transform, 100, 0), mmc.QuitNo);
+        mmc.quitPanel = Ask(Make("Quit Panel", null, -2500), "Quit the game?", mmc.QuitYes, mmc.QuitNo);
 
         mmc.fadePanel = Overlay("Fade Panel", 1, true);
     }
@@ -120,27 +113,13 @@ public static class Scenes
         }
 
         ipc.optionsBlocker = Overlay("Options Blocker", 0, false);
-        ipc.optionsPanel = Make("Options Panel", null, -2500);
-        ipc.musicButtonText = Label(Make("Label", Press(Make("Music", ipc.optionsPanel.transform, 0, 100), ipc.MusicButton).transform), "");
-        ipc.vibrationButtonText = Label(Make("Label", Press(Make("Vibrations", ipc.optionsPanel.transform, 0, 0), ipc.VibrationsButton).transform), "");
-        Press(Make("Back", ipc.optionsPanel.transform, 0, -100), ipc.OptionsBackButton);
-
-        ipc.QuitAreYouSurePanel = Make("Quit Panel", null, -2500);
-        Label(Make("Question", ipc.QuitAreYouSurePanel.transform, 0, 100), "Quit to the menu?");
-        Press(Make("Yes", ipc.QuitAreYouSurePanel.transform, -100, 0), ipc.QuitAreYouSureYes);
-        Press(Make("No", ipc.QuitAreYouSurePanel.transform, 100, 0), ipc.QuitAreYouSureNo);
-
+        ipc.optionsPanel = Options(ipc.MusicButton, ipc.VibrationsButton, ipc.OptionsBackButton, out ipc.musicButtonText, out ipc.vibrationButtonText);
+        ipc.QuitAreYouSurePanel = Ask(Make("Quit Panel", null, -2500), "Quit to the menu?", ipc.QuitAreYouSureYes, ipc.QuitAreYouSureNo);
         bc.outOfMoneyBlockingPanel = Overlay("Out Of Money Blocker", 0, false);
-        bc.outOfMoneyPanel = Make("Out Of Money Panel", null, -2500);
-        Label(Make("Question", bc.outOfMoneyPanel.transform, 0, 100), "Out of money. Take another $ 100?");
-        Press(Make("Yes", bc.outOfMoneyPanel.transform, -100, 0), bc.OutOfMoneyYes);
-        Press(Make("No", bc.outOfMoneyPanel.transform, 100, 0), bc.OutOfMoneyNo);
-
+        bc.outOfMoneyPanel = Ask(Make("Out Of Money Panel", null, -2500), "Out of money. Take another $ 100?", bc.OutOfMoneyYes, bc.OutOfMoneyNo);
         ltcc.blocker = Overlay("Final Cards Blocker", 0, false);
-        gc.lastThreeCardsConfirmPanel = Make("Final Cards Panel", null, -2500);
-        Label(Make("Question", gc.lastThreeCardsConfirmPanel.transform, 0, 100), "Bet on the order of the last three cards?");
-        Press(Make("Yes", gc.lastThreeCardsConfirmPanel.transform, -100, 0), cc.LastThreeCardsConfirmYes);
-        Press(Make("No", gc.lastThreeCardsConfirmPanel.transform, 100, 0), cc.LastThreeCardsConfirmNo);
+        gc.lastThreeCardsConfirmPanel = Ask(Make("Final Cards Panel", null, -2500), "Bet on the order of the last three cards?",
+            cc.LastThreeCardsConfirmYes, cc.LastThreeCardsConfirmNo);
 
         gc.lastThreeCardsPanel = Make("Last Three Cards Panel", null, -2500);
         Transform panel = gc.lastThreeCardsPanel.transform;
@@ -175,12 +154,9 @@ public static class Scenes
         ltcc.minus.interactable = false;
         ltcc.ltcBetAmt = Label(Make("Bet", panel, 650, -150), "");
 
-        ltcc.GameOverBoard = Make("Game Over Board", null);
+        ltcc.GameOverBoard = Ask(Make("Game Over Board", null), "Play again?", ltcc.GameOverYes, ltcc.GameOverNo);
         ltcc.GameOverBoard.SetActive(false);
-        ltcc.gameOverMoney = Label(Make("Money", ltcc.GameOverBoard.transform, 0, 100), "");
-        Label(Make("Question", ltcc.GameOverBoard.transform, 0, 0), "Play again?");
-        Press(Make("Yes", ltcc.GameOverBoard.transform, -100, -100), ltcc.GameOverYes);
-        Press(Make("No", ltcc.GameOverBoard.transform, 100, -100), ltcc.GameOverNo);
+        ltcc.gameOverMoney = Label(Make("Money", ltcc.GameOverBoard.transform, 0, 200), "");
 
         gc.fadeImage = bc.fadeImage = ltcc.fadeImage = Overlay("Fade", 1, true);
     }
@@ -220,6 +196,24 @@ public static class Scenes
         Image overlay = Picture(Make(name, null, 0, 0, 1920, 1080), new Color(0, 0, 0, alpha));
         overlay.gameObject.SetActive(active);
         return overlay;
+    }
+
+    /// <summary>A panel waiting at the left with the music and vibrations buttons, their labels, and Back.</summary>
+    static GameObject Options(Action music, Action vibrations, Action back, out Text musicText, out Text vibrationText)
+    {
+        GameObject panel = Make("Options Panel", null, -2500);
+        musicText = Label(Make("Label", Press(Make("Music", panel.transform, 0, 100), music).transform), "");
+        vibrationText = Label(Make("Label", Press(Make("Vibrations", panel.transform, 0, 0), vibrations).transform), "");
+        Press(Make("Back", panel.transform, 0, -100), back);
+        return panel;
+    }
+
+    static GameObject Ask(GameObject panel, string question, Action yes, Action no)
+    {
+        Label(Make("Question", panel.transform, 0, 100), question);
+        Press(Make("Yes", panel.transform, -100, 0), yes);
+        Press(Make("No", panel.transform, 100, 0), no);
+        return panel;
     }
 
     static Button Press(GameObject go, Action onClick)

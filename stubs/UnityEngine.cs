@@ -175,7 +175,6 @@ namespace UnityEngine
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float k) => new Vector3(a.x * k, a.y * k, a.z * k);
-        public override string ToString() => $"({x:0.#}, {y:0.#}, {z:0.#})";
     }
 
     /// <summary>Kept as given, unnormalised too; Euler and * follow Unity's conventions.</summary>
