@@ -135,7 +135,7 @@ public static class Scenes
             dragging.lastCardParent = ltcc.lastCardParent;
             GameObject space = Make("Space " + (i + 1), panel, -300 + 300 * i, -100, 100, 140);
             space.AddComponent<LastCardSpaceScript>();
-            Picture(Make("Outline", space.transform), Color.white).sprite = new Sprite { name = "card space" };
+            Picture(Make("Outline", space.transform), Color.white, new Sprite { name = "card space" });
             gc.lastThreeCards.Add(space);
             ltcc.cardSpaces.Add(space.transform);
         }
@@ -184,10 +184,11 @@ public static class Scenes
         return label;
     }
 
-    static Image Picture(GameObject go, Color colour)
+    static Image Picture(GameObject go, Color colour, Sprite sprite = null)
     {
         Image image = go.AddComponent<Image>();
         image.color = colour;
+        image.sprite = sprite;
         return image;
     }
 
@@ -228,8 +229,7 @@ public static class Scenes
         CardPrefabScript card = Make(name, parent, x, y, 100, 140).AddComponent<CardPrefabScript>();
         card.suit = Picture(Make("Suit", card.transform), Color.white);
         card.number = Label(Make("Number", card.transform), "");
-        card.cardBack = Picture(Make("Back", card.transform), Color.white).gameObject;
-        card.cardBack.GetComponent<Image>().sprite = new Sprite { name = "card back" };
+        card.cardBack = Picture(Make("Back", card.transform), Color.white, new Sprite { name = "card back" }).gameObject;
         return card;
     }
 

@@ -8,7 +8,7 @@ public class JobTests : Play
     [Fact]
     public void MenuOpensAndKeepsOptionsAndMoneyAcrossScenes()
     {
-        Assert.Equal(0, game.Screen().Split('\n').Count(l => l.StartsWith("Fade Panel")));
+        Assert.DoesNotContain("Fade Panel", game.Screen());
         OptionsData options = GameObject.FindGameObjectWithTag("Options Data").GetComponent<OptionsData>();
         NewGame();
         Do("click Quit", "click Quit Panel/Yes");
