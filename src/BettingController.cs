@@ -202,11 +202,13 @@ public class BettingController : MonoBehaviour {
 
     /// <summary>
     /// The one-second wait outlasts the 0.75 s chip flight, so the old chip stays in view until the
-    /// new one covers it.
+    /// new one covers it. The chip is taken before the wait, as a raise within the second sets
+    /// chipToDelete again.
     /// </summary>
     public IEnumerator DestroyOldChip(BoardNumberScript b) {
+        ChipPrefabScript oldChip = b.chipToDelete;
         yield return new WaitForSeconds(1f);
-        Destroy(b.chipToDelete.transform.gameObject);
+        Destroy(oldChip.transform.gameObject);
         b.chipToDelete = null;
     }
 

@@ -23,12 +23,12 @@ public class CardPrefabScript : MonoBehaviour {
     }
 
     /// <summary>
-    /// The card turns back to face up over 0.5 s.
+    /// The card turns back to face up over 0.5 s, growing to double size and back as it turns.
     /// </summary>
     public void TurnCard(GameObject card) {
         card.transform.DORotate(new Vector3(0, 0, 0), 0.5f);
         card.transform.DOScale(new Vector3(2, 2, 2), 0.25f);
-        card.transform.DOScale(new Vector3(1, 1, 1), 0.25f);
+        card.transform.DOScale(new Vector3(1, 1, 1), 0.25f).SetDelay(0.25f);
     }
 
 }

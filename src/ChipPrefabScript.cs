@@ -80,7 +80,7 @@ public class ChipPrefabScript : MonoBehaviour, IDragHandler, IEventSystemHandler
                                 oldBoard.winner = false;
                                 inAsign = true;
                                 return;
-                            } else if(B.hasChip && B != oldBoard && B.currentChip.value + bc.baseValue <= bc.maxBet) {
+                            } else if(B.hasChip && B != oldBoard && B.currentChip.value + value <= bc.maxBet) {
                                 transform.position = B.card.position;
                                 transform.SetParent(board.transform);
                                 // Dragging a 10 onto a board chip of 20 gives a 30 chip.
@@ -98,7 +98,9 @@ public class ChipPrefabScript : MonoBehaviour, IDragHandler, IEventSystemHandler
                                 // Must be set before currentChip is replaced below, or the old
                                 // chip can no longer be reached for destruction.
                                 B.chipToDelete = B.currentChip;
-                                StartCoroutine(bc.DestroyOldChip(B));
+                                // Run on bc, which outlives this chip if it is dropped on the
+                                // pile within the second.
+                                bc.StartCoroutine(bc.DestroyOldChip(B));
                                 transform.SetSiblingIndex(transform.GetSiblingIndex() - 1);
                                 
                                 B.hasChip = true;

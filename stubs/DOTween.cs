@@ -14,10 +14,18 @@ namespace DG.Tweening
     public class Tweener
     {
         internal Component target;
+        internal Func<Action<float>> begin;
         internal Action<float> apply;
         internal long start;
-        internal float duration;
+        internal float duration, delay;
         internal Ease ease = Ease.OutQuad;
+
+        /// <summary>The tween starts, and reads its start value, this many seconds later.</summary>
+        public Tweener SetDelay(float delay)
+        {
+            this.delay = delay;
+            return this;
+        }
 
         public Tweener SetEase(Ease ease)
         {
@@ -43,9 +51,10 @@ namespace DG.Tweening
     {
         internal static readonly List<Tweener> tweens = new List<Tweener>();
 
-        internal static Tweener To(Component target, float duration, Action<float> apply)
+        /// <summary>begin reads the start value when the tween starts and gives the step to apply.</summary>
+        internal static Tweener To(Component target, float duration, Func<Action<float>> begin)
         {
-            Tweener tween = new Tweener { target = target, apply = apply, start = Host.Now, duration = duration };
+            Tweener tween = new Tweener { target = target, begin = begin, start = Host.Now, duration = duration };
             tweens.Add(tween);
             return tween;
         }
@@ -60,7 +69,10 @@ namespace DG.Tweening
                     tweens.Remove(tween);
                     continue;
                 }
-                float t = Math.Min(1, (now - tween.start) / (tween.duration * 1000));
+                float elapsed = now - tween.start - tween.delay * 1000;
+                if (elapsed < 0) continue;
+                if (tween.apply == null) tween.apply = tween.begin();
+                float t = Math.Min(1, elapsed / (tween.duration * 1000));
                 tween.apply(tween.Eased(t));
                 if (t >= 1) tweens.Remove(tween);
             }
@@ -71,38 +83,54 @@ namespace DG.Tweening
     {
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
-            Vector3 from = target.position;
-            return DOTween.To(target, duration, k => target.position = from + (endValue - from) * k);
+            return DOTween.To(target, duration, () =>
+            {
+                Vector3 from = target.position;
+                return k => target.position = from + (endValue - from) * k;
+            });
         }
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
-            Vector3 from = target.localPosition;
-            return DOTween.To(target, duration, k => target.localPosition = from + (endValue - from) * k);
+            return DOTween.To(target, duration, () =>
+            {
+                Vector3 from = target.localPosition;
+                return k => target.localPosition = from + (endValue - from) * k;
+            });
         }
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
-            Vector3 from = target.localScale;
-            return DOTween.To(target, duration, k => target.localScale = from + (endValue - from) * k);
+            return DOTween.To(target, duration, () =>
+            {
+                Vector3 from = target.localScale;
+                return k => target.localScale = from + (endValue - from) * k;
+            });
         }
 
         /// <summary>Turns to the Euler angles given, each part of the rotation moving straight.</summary>
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration)
         {
-            Quaternion a = target.rotation, b = Quaternion.Euler(endValue.x, endValue.y, endValue.z);
-            return DOTween.To(target, duration, k => target.rotation = new Quaternion(
-                a.x + (b.x - a.x) * k, a.y + (b.y - a.y) * k, a.z + (b.z - a.z) * k, a.w + (b.w - a.w) * k));
+            Quaternion b = Quaternion.Euler(endValue.x, endValue.y, endValue.z);
+            return DOTween.To(target, duration, () =>
+            {
+                Quaternion a = target.rotation;
+                return k => target.rotation = new Quaternion(
+                    a.x + (b.x - a.x) * k, a.y + (b.y - a.y) * k, a.z + (b.z - a.z) * k, a.w + (b.w - a.w) * k);
+            });
         }
 
         public static Tweener DOFade(this Image target, float endValue, float duration)
         {
-            float from = target.color.a;
-            return DOTween.To(target, duration, k =>
+            return DOTween.To(target, duration, () =>
             {
-                Color colour = target.color;
-                colour.a = from + (endValue - from) * k;
-                target.color = colour;
+                float from = target.color.a;
+                return k =>
+                {
+                    Color colour = target.color;
+                    colour.a = from + (endValue - from) * k;
+                    target.color = colour;
+                };
             });
         }
     }

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The sixteen jobs of the design, one short test each, with the example's clicks and drags.</summary>
@@ -78,6 +79,12 @@ public class JobTests : Play
         Assert.True(Shows("Money: \"$ 50\"") && Shows("Board 3/Chip(Clone)/Value: \"50\""));
         Assert.Single(Spot(3).chipsOnBoard);
         Refused("click Board 3/Bet");
+        Do("click Board 5/Bet");
+        Button bet = game.Find("Board 5/Bet").GetComponent<Button>();
+        bet.onClick.Invoke();
+        bet.onClick.Invoke();
+        Host.RunUntilIdle();
+        Assert.Single(game.Screen().Split('\n'), line => line.StartsWith("Board 5/Chip(Clone)/Value"));
         Bets.yourMoney = 0;
         Do("click Board 4/Bet");
         Assert.False(Spot(4).hasChip);
@@ -95,6 +102,8 @@ public class JobTests : Play
         Assert.True(Shows("Board 4/Chip(Clone)/Value: \"10\"") && !Spot(3).hasChip && Spot(4).hasChip);
         Do("drag Board 4/Chip(Clone) onto Board 2");
         Assert.True(Shows("Board 2/Chip(Clone)/Value: \"30\"") && !Spot(4).hasChip);
+        Do("click Board 5/Bet", "click Board 5/Bet", "click Board 5/Bet", "drag Board 5/Chip(Clone) onto Board 2");
+        Assert.True(Shows("Board 2/Chip(Clone)/Value: \"30\"") && Shows("Board 5/Chip(Clone)/Value: \"30\""));
         Do("drag Board 2/Chip(Clone) onto Money");
         Assert.True(Shows("Board 2/Chip(Clone)/Value: \"30\"") && Spot(2).hasChip);
     }
