@@ -81,31 +81,29 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
+        /// <summary>Moves the value that get reads and set writes from where it is at the start to endValue.</summary>
+        static Tweener ToVector(Transform target, float duration, Func<Vector3> get, Action<Vector3> set, Vector3 endValue)
         {
             return DOTween.To(target, duration, () =>
             {
-                Vector3 from = target.position;
-                return k => target.position = from + (endValue - from) * k;
+                Vector3 from = get();
+                return k => set(from + (endValue - from) * k);
             });
+        }
+
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
+        {
+            return ToVector(target, duration, () => target.position, v => target.position = v, endValue);
         }
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
-            return DOTween.To(target, duration, () =>
-            {
-                Vector3 from = target.localPosition;
-                return k => target.localPosition = from + (endValue - from) * k;
-            });
+            return ToVector(target, duration, () => target.localPosition, v => target.localPosition = v, endValue);
         }
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
-            return DOTween.To(target, duration, () =>
-            {
-                Vector3 from = target.localScale;
-                return k => target.localScale = from + (endValue - from) * k;
-            });
+            return ToVector(target, duration, () => target.localScale, v => target.localScale = v, endValue);
         }
 
         /// <summary>Turns to the Euler angles given, each part of the rotation moving straight.</summary>
